@@ -115,6 +115,8 @@ public class GameScene
             Sliders[name] = Add<Slider>(Make(name, MenuPanel));
         }
 
+        Sliders["sensitivity"].value = 1f;
+
         Add<SettingsMenu>(
             Make("SettingsMenu"),
             ("menuPanel", MenuPanel),

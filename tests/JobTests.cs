@@ -103,6 +103,7 @@ public class JobTests
     [Fact]
     public void TalkShowsTheNodeAppliesAChoiceAndEscapeGivesTheControlsBack()
     {
+        GameFlags.Remove("got_key");
         var game = Play.Start().Do("press e");
         Assert.Equal("Привет. Чем помочь?", game.NodeText.text);
         Assert.Equal(new[] { "Дай ключ", "Спать", "Пока" }, game.Choices());

@@ -129,8 +129,6 @@ namespace UnityEngine
 
         public static Color white => new(1f, 1f, 1f);
 
-        public static Color black => new(0f, 0f, 0f);
-
         public static Color green => new(0f, 1f, 0f);
 
         public override string ToString() => $"({r:0.00}, {g:0.00}, {b:0.00}, {a:0.00})";

@@ -83,7 +83,6 @@ namespace UnityEngine
     {
         None,
         Locked,
-        Confined,
     }
 
     public static class Cursor

@@ -8,7 +8,6 @@ namespace UnityEngine
     public enum QueryTriggerInteraction
     {
         UseGlobal,
-        Ignore,
         Collide,
     }
 
