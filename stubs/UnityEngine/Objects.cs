@@ -52,10 +52,6 @@ namespace UnityEngine
             {
                 SceneManager.DestroyObject(go);
             }
-            else if (obj is not null)
-            {
-                obj.destroyed = true;
-            }
         }
 
         /// <summary>
