@@ -3,7 +3,6 @@ using System.Globalization;
 
 // Starts the game: loads its scene and plays the commands typed on standard input, one a line,
 // printing what the screen and speakers show after each.
-CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 var scene = GameScene.Load();
 Console.WriteLine(scene.Report());

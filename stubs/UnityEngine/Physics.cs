@@ -162,11 +162,16 @@ namespace UnityEngine
         {
             hitInfo = default;
             Vector3 unit = direction.normalized;
+            if (unit.magnitude == 0f)
+            {
+                return false;
+            }
+
             float nearest = maxDistance;
             foreach (var collider in SceneManager.Components<Collider>(false))
             {
                 if (collider.enabled && (layerMask & (1 << collider.gameObject.layer)) != 0
-                    && unit.magnitude > 0f && collider.Hit(origin, unit, out float distance) && distance <= nearest)
+                    && collider.Hit(origin, unit, out float distance) && distance <= nearest)
                 {
                     nearest = distance;
                     hitInfo = new RaycastHit { collider = collider, point = origin + (unit * distance) };
