@@ -273,7 +273,8 @@ public class GameScene
             : "none";
         var eyes = Player.GetComponentInChildren<Camera>().transform.forward;
         var forward = Player.transform.forward;
-        string Sound(AudioSource s) => (s.clip == null ? "-" : s.clip.name) + (s.isPlaying ? " playing" : "") + string.Create(culture, $" {s.volume:0.00}");
+        string Sound(AudioSource s) => (s.clip == null ? "-" : s.clip.name) + (s.isPlaying ? " playing" : "") + string.Create(culture, $" {s.volume:0.00}")
+            + (s.LastOneShot == null ? "" : string.Create(culture, $", one-shot {s.LastOneShot.name} at {s.LastOneShotVolume:0.00}"));
         return string.Join(
             "\n",
             $"intro: {intro} | crosshair: {crosshair} | menu: {(SettingsMenu.Instance.IsPaused ? "paused" : "closed")}",

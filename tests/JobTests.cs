@@ -138,6 +138,8 @@ public class JobTests
         Assert.True(game.Door.GetComponent<Collider>().enabled);
         Assert.False(Inventory.Instance.HasItem(GameScene.KeyItem));
         Assert.Equal("Дверь открыта. Снимешь замок сам.", game.NodeText.text);
+        Assert.Equal("voice_door", game.Effects.LastOneShot.name);
+        Assert.Equal(0.8f, game.Effects.LastOneShotVolume, 3);
 
         game.Do("choose 1", "press escape", "look 900 0");
         Assert.True(game.Lock.GetComponent<Collider>().enabled);

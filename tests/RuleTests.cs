@@ -104,6 +104,7 @@ public class RuleTests
         Assert.Equal("music_day1", game.Music.clip.name);
 
         TimeManager.Instance.SkipDay();
+        game.Do("wait 1");
         TimeManager.Instance.SkipDay();
         Assert.Equal(3, TimeManager.Instance.currentDay);
         Assert.True(game.DayTwoObject.activeSelf);
@@ -112,7 +113,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void OpenLockDoorEffectHidesAPlainLockButLeavesALockWithACleanerToTheNextE()
+    public void OpenLockDoorEffectHidesAPlainLockAndClosingKeepsALockWithACleaner()
     {
         var game = Play.Start();
         var bar = new GameObject("Bar");
@@ -127,12 +128,11 @@ public class RuleTests
         Assert.False(game.Door.GetComponent<Collider>().enabled);
         Assert.True(bar.activeSelf);
 
-        // A cleaner takes the lock whichever way the effect goes.
+        // Closing does not hand the lock to its cleaner, so the next E leaves it in place.
         effect.LockerObject = game.Lock;
         effect.Apply();
-        Assert.True(game.Lock.GetComponent<Collider>().enabled);
         game.Do("look 900 0", "press e", "wait 1");
-        Assert.False(game.Lock.GetComponent<Collider>().enabled);
+        Assert.True(game.Lock.GetComponent<Collider>().enabled);
         Assert.True(game.Lock.activeSelf);
     }
 

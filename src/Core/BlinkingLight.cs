@@ -19,7 +19,7 @@ namespace Core
         /// <summary>
         /// With interval 10 and variation 0.3, each wait is random between 7 and 13 seconds.
         /// </summary>
-        [SerializeField] [Range(0.5f, 2f)] private float timingVariation = 0.3f;
+        [SerializeField] [Range(0f, 1f)] private float timingVariation = 0.3f;
 
         private Light _lightSource;
         private float _defaultIntensity;

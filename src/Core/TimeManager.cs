@@ -20,6 +20,8 @@ namespace Core
         /// </summary>
         public int currentDay = 1;
 
+        private bool isSleeping;
+
         void Awake()
         {
             
@@ -44,7 +46,8 @@ namespace Core
         public void SkipDay()
         {
             
-            // Nothing stops a second call mid-sleep, which would advance the day again.
+            // A second call mid-sleep is ignored, so the day advances once.
+            if (isSleeping) return;
             StartCoroutine(SleepRoutine());
         }
 
@@ -55,6 +58,7 @@ namespace Core
         private IEnumerator SleepRoutine()
         {
             
+            isSleeping = true;
             if (fadeOverlay != null)
             {
                 yield return StartCoroutine(Fade(1.0f)); 
@@ -71,6 +75,7 @@ namespace Core
             {
                 yield return StartCoroutine(Fade(0.0f)); 
             }
+            isSleeping = false;
         }
 
         private IEnumerator Fade(float targetAlpha)

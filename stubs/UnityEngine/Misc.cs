@@ -66,8 +66,16 @@ namespace UnityEngine
 
         public void Stop() => isPlaying = false;
 
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        /// <summary>
+        /// No sound is made: the host reads the last one-shot and the volume it would play at.
+        /// </summary>
+        public AudioClip LastOneShot { get; private set; }
+        public float LastOneShotVolume { get; private set; }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
+            LastOneShot = clip;
+            LastOneShotVolume = volume * volumeScale;
         }
     }
 

@@ -127,8 +127,8 @@ namespace Core.Audio
         {
             if (sfxSource == null || clip == null) return;
 
-            // One-shots layer over each other and play at sfxVolume as a scale.
-            sfxSource.PlayOneShot(clip, sfxVolume);
+            // One-shots layer over each other and play at the source's volume, which is sfxVolume.
+            sfxSource.PlayOneShot(clip);
         }
     }
 }

@@ -1,8 +1,9 @@
 /*
  * Opens or closes a door and its lock, depending on IsActive. The door's OpenDoor component and
- * every collider on it are enabled or disabled together. The lock object is either handed to its
- * DialogueObjectCleaner or shown or hidden directly. DoorObject and LockerObject are not
- * serialized, so they must be assigned at runtime before Apply, and whichever is null is skipped.
+ * every collider on it are enabled or disabled together. Opening hands the lock object to its
+ * DialogueObjectCleaner if it has one; otherwise the lock is shown or hidden. DoorObject and
+ * LockerObject are not serialized, so they must be assigned at runtime before Apply, and
+ * whichever is null is skipped.
  */
 using Core;
 using TMPro;
@@ -46,10 +47,9 @@ namespace DialogueSystem.ScriptableObjects
             if (LockerObject != null)
             {
                 var cleaner = LockerObject.GetComponent<DialogueObjectCleaner>();
-                if (cleaner != null)
+                if (cleaner != null && IsActive)
                 {
-                    // When a cleaner exists, IsActive is ignored: the lock is always marked for
-                    // removal, even when the effect closes the door.
+                    // Closing shows the lock again below, even when it has a cleaner.
                     cleaner.MarkForRemoval();
                 }
                 else
