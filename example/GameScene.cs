@@ -280,7 +280,7 @@ public class GameScene
             $"intro: {intro} | crosshair: {crosshair} | menu: {(SettingsMenu.Instance.IsPaused ? "paused" : "closed")}",
             $"dialogue: {dialogue}",
             $"day {TimeManager.Instance.currentDay} | {RescueText.text} | fade: " + (Fade.gameObject.activeInHierarchy ? string.Create(culture, $"{Fade.color.a:0.00}") : "none"),
-            string.Create(culture, $"player: {Player.transform.position} facing {Degrees(System.MathF.Atan2(forward.x, forward.z))} pitch {Degrees(-System.MathF.Asin(eyes.y))}"),
+            string.Create(culture, $"player: {Player.transform.position} facing {Degrees(System.MathF.Atan2(forward.x, forward.z))} pitch {Degrees(-System.MathF.Asin(System.Math.Clamp(eyes.y, -1f, 1f)))}"),
             $"room: {(Room.activeSelf ? "shown" : "hidden")} | door: {(Door.GetComponent<OpenDoor>().enabled ? "unlocked" : "locked")}, "
                 + $"{(DoorLeaf.localPosition.magnitude > 0.01f ? "open" : "shut")} | lock: {(Lock.GetComponent<Collider>().enabled ? "on" : "cleared")}",
             $"music: {Sound(Music)} | effects: {Sound(Effects)} | rain: {Sound(Rain)}",
