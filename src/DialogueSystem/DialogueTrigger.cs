@@ -48,8 +48,7 @@ namespace DialogueSystem
         /// </summary>
         public void StartDialogue()
         {
-            var dialogue = GetDialogue();
-            DialogueManager.Instance.StartDialogue(dialogue);
+            DialogueManager.Instance.StartDialogue(GetDialogue());
             IsDialogueActive = true;
             FindAnyObjectByType<CrosshairManager>().SetCrosshairActive(false);
         }

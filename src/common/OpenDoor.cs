@@ -275,8 +275,7 @@ namespace common
 
         private void CheckMouseClick()
         {
-            var mouse = Mouse.current;
-            Ray ray = mainCam.ScreenPointToRay(mouse.position.ReadValue());
+            Ray ray = mainCam.ScreenPointToRay(Mouse.current.position.ReadValue());
 
             // Only colliders on groundLayer within maxTeleportDistance count; a miss leaves the
             // player choosing.

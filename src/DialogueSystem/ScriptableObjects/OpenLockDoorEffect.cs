@@ -36,8 +36,7 @@ namespace DialogueSystem.ScriptableObjects
                 }
 
                 // Управляем коллайдерами
-                var colliders = DoorObject.GetComponents<Collider>();
-                foreach (var col in colliders)
+                foreach (var col in DoorObject.GetComponents<Collider>())
                 {
                     col.enabled = IsActive;
                 }
